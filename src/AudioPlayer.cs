@@ -220,7 +220,7 @@ public class AudioPlayer : MonoBehaviour
             return;
         }
 
-        m_source = AudioManager.Instance.PlaySound(m_locationObject, m_audioSound, AudioPlaybackType.Random, m_pitchModifier, m_playOnDelay, this);
+        m_source = AudioManager.Instance.PlaySound(m_locationObject, m_audioSound, m_playbackType, m_pitchModifier, m_playOnDelay, this);
     }
 
     private Vector3 RandomInBox()
@@ -235,6 +235,11 @@ public class AudioPlayer : MonoBehaviour
             m_isPaused = true;
             m_source.GetAudioSource().Pause();
         }
+    }
+
+    public bool IsPaused()
+    {
+        return m_isPaused;
     }
 
     void ResumeSound()
@@ -261,5 +266,6 @@ public class AudioPlayer : MonoBehaviour
     public void RemoveSound()
     {
         m_source = null;
+        m_isPaused = false;
     }
 }

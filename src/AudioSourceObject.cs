@@ -205,8 +205,8 @@ public class AudioSourceObject : MonoBehaviour
             }
 
             // Any source that has stopped, by ending, fading or being stopped, goes back to the
-            // pool.
-            if(!m_source.isPlaying)
+            // pool; one paused by its AudioPlayer stays held until resumed or stopped.
+            if(!m_source.isPlaying && (m_player == null || !m_player.IsPaused()))
             {
                 RemoveSound();
             }          
