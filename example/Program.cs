@@ -13,10 +13,7 @@ while ((line = Console.ReadLine()) != null)
     line = line.Trim();
     if (double.TryParse(line, NumberStyles.Float, CultureInfo.InvariantCulture, out double seconds))
     {
-        for (int i = 0; i < Math.Round(seconds / Host.FrameTime); i++)
-        {
-            Host.RunFrame();
-        }
+        RunnerScene.Run(seconds);
     }
     else if (Enum.TryParse(line, out KeyCode key) && Enum.IsDefined(key))
     {

@@ -72,6 +72,15 @@ public class RunnerScene
         return scene;
     }
 
+    // Runs the frames of that many seconds.
+    public static void Run(double seconds)
+    {
+        for (int i = 0; i < Math.Round(seconds / Host.FrameTime); i++)
+        {
+            Host.RunFrame();
+        }
+    }
+
     public string Status()
     {
         return string.Format(System.Globalization.CultureInfo.InvariantCulture,

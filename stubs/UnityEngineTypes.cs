@@ -60,17 +60,11 @@ namespace UnityEngine
         public static readonly Quaternion identity = new Quaternion();
     }
 
+    // Only set, for gizmos that draw nothing.
     public struct Color
     {
-        public float r;
-        public float g;
-        public float b;
-
         public Color(float r, float g, float b)
         {
-            this.r = r;
-            this.g = g;
-            this.b = b;
         }
     }
 

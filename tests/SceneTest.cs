@@ -35,10 +35,7 @@ public abstract class SceneTest : IDisposable
 
     protected static void Run(float seconds)
     {
-        for (int i = 0; i < Math.Round(seconds / Host.FrameTime); i++)
-        {
-            Host.RunFrame();
-        }
+        RunnerScene.Run(seconds);
     }
 
     public void Dispose()
