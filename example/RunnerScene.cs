@@ -144,8 +144,6 @@ public class RunnerScene
         {
             Sound sound = go.AddComponent<Sound>();
             sound.m_fileName = type.ToString();
-            sound.m_audioMixerGroup = manager.m_defaultMixGroup;
-            sound.m_minMaxPitch = new Vector2(1, 1);
             sound.m_loop = type == AudioType.Music;
             int clips = type == AudioType.Collect ? 3 : type == AudioType.None ? 0 : 1;
             for (int i = 0; i < clips; i++)

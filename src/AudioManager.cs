@@ -90,7 +90,7 @@ public class AudioManager : MonoBehaviour
         if (m_objectParent == null)
         {
             // Parent object that keeps pooled sources grouped under the manager in the hierarchy.
-            m_objectParent = Instantiate(new GameObject());
+            m_objectParent = new GameObject();
             m_objectParent.transform.SetParent(transform);
             m_objectParent.name = "AudioSourceParent";
         }
@@ -261,8 +261,8 @@ public class AudioManager : MonoBehaviour
         }
         else
         {
-            // The cap for this type was reached; the source goes straight back to the pool and
-            // callers get null.
+            // The cap for this type was reached, or it has no clips; the source goes straight back
+            // to the pool and callers get null.
             ReturnAudioSourceToList(a);
             return null;
         }

@@ -27,6 +27,8 @@ public class AudioSourceObject : MonoBehaviour
 
     AudioSourceObject m_endLoopTrack;
 
+    bool m_isFadingOut;
+
     public AudioType GetAudioType()
     {
         return m_type;
@@ -112,6 +114,7 @@ public class AudioSourceObject : MonoBehaviour
         }
 
         m_endLoopTrack = null;
+        m_isFadingOut = false;
     }
 
     public void PlayAudio()
@@ -138,6 +141,7 @@ public class AudioSourceObject : MonoBehaviour
             return;
 
         AudioManager.Instance.FadeAudioClip(this, 0, seconds);
+        m_isFadingOut = true;
 
         // The stop is timed to match the fade length, so volume reaches zero as playback stops.
         StartCoroutine(StopAudioAfterSeconds(seconds));
@@ -185,10 +189,10 @@ public class AudioSourceObject : MonoBehaviour
                
 
                 // A loop attached to a hidden object fades out over a second rather than playing
-                // on unseen.
+                // on unseen; a fade-out already under way is not started again.
                 if (!m_location.gameObject.activeSelf)
                 {
-                    if(m_source.loop)
+                    if(m_source.loop && !m_isFadingOut)
                     {
                         StopAudioAfterFade(1);
                     }
@@ -198,7 +202,7 @@ public class AudioSourceObject : MonoBehaviour
             }
             else // end attached and its in a loop
             {
-                if (m_source.loop)
+                if (m_source.loop && !m_isFadingOut)
                 {
                     StopAudioAfterFade(1);
                 }

@@ -28,7 +28,7 @@ public class Sound : MonoBehaviour
 
     public float m_dopplerLevel = 1f;
 
-    public Vector2 m_minMaxPitch = new Vector2(1, 500);
+    public Vector2 m_minMaxPitch = new Vector2(1, 1);
 
     public Vector2 m_minMaxDistance = new Vector2(5, 30);
 
@@ -56,9 +56,9 @@ public class Sound : MonoBehaviour
             source.outputAudioMixerGroup = AudioManager.Instance.m_defaultMixGroup;
         }
 
-        // Cap reached: the source is cleared and typed None so returning it does not lower the
-        // count again.
-        if(m_numberPlayingInScene >= m_maxPlayingAtOnce)
+        // Cap reached, or no clip to play: the source is cleared and typed None so returning it
+        // does not lower the count again.
+        if(m_numberPlayingInScene >= m_maxPlayingAtOnce || m_allAudioClips.Count == 0)
         {
             sourceObject.m_type = AudioType.None;
             source.clip = null;
@@ -97,7 +97,7 @@ public class Sound : MonoBehaviour
 
         source.clip = m_allAudioClips[clip];
 
-        source.outputAudioMixerGroup = m_audioMixerGroup;
+        source.outputAudioMixerGroup = m_audioMixerGroup != null ? m_audioMixerGroup : AudioManager.Instance.m_defaultMixGroup;
 
       
         source.loop = m_loop;

@@ -30,6 +30,7 @@ public class AudioManagerTests : SceneTest
         Assert.Equal("Collect0", source.clip.name);
         Assert.Equal(0.4f, source.volume, 3);
         Assert.Equal(0.5f, source.pitch, 3);
+        Assert.Same(Manager.m_defaultMixGroup, source.outputAudioMixerGroup);
 
         Run(0.2f);
         Assert.True(a.IsActive());
@@ -124,9 +125,10 @@ public class AudioManagerTests : SceneTest
         hidden.SetActive(false);
         UnityEngine.Object.DestroyImmediate(gone);
 
-        Run(0.5f);
+        Run(0.9f);
         Assert.True(a.IsActive() && b.IsActive());
-        Run(0.6f);
+        Assert.InRange(a.GetVolume() + b.GetVolume(), 0, 0.3f);
+        Run(0.2f);
         Assert.False(a.IsActive() || b.IsActive());
     }
 
