@@ -62,7 +62,7 @@ public class Chunk : MonoBehaviour {
         //instaniate
         foreach(GameObject obj in m_spawnerGroups[groupIndex].m_spawners)
         {
-            GameObject newSpawn = Instantiate(m_collectType.gameObject, obj.transform) as GameObject;
+            GameObject newSpawn = Instantiate(m_collectType.gameObject, obj.transform);
             newSpawn.transform.localPosition = Vector3.zero;
         }
 

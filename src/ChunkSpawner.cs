@@ -51,7 +51,7 @@ public class ChunkSpawner : MonoBehaviour
 
         Chunk chunk = m_allChunks[Random.Range(0, m_allChunks.Length)];
 
-        Chunk newChunk = (Instantiate(chunk.gameObject, new Vector3(m_endOfLastChunk, 0, 0), chunk.transform.rotation) as GameObject).GetComponent<Chunk>();
+        Chunk newChunk = Instantiate(chunk.gameObject, new Vector3(m_endOfLastChunk, 0, 0), chunk.transform.rotation).GetComponent<Chunk>();
 
         newChunk.LoadChunk(m_collectable, level);
 
