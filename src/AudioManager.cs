@@ -301,7 +301,7 @@ public class AudioManager : MonoBehaviour
         AudioMixerSnapshot[] snapshots = new AudioMixerSnapshot[] { snap };
         float[] weights = new float[] { 1f };
 
-        m_audioMixer.TransitionToSnapshots(new AudioMixerSnapshot[] { snap }, weights, transitionTime);
+        m_audioMixer.TransitionToSnapshots(snapshots, weights, transitionTime);
     }
 
     public void FadeAudioClip(AudioSourceObject sourceObj, float toValue, float time)

@@ -184,17 +184,15 @@ public class AudioPlayer : MonoBehaviour
 
     public void PlaySound()
     {
-        string name = m_sound;
-
         AudioType t = AudioType.None;
 
         try
         {
-            t = (AudioType)Enum.Parse(typeof(AudioType), name);
+            t = (AudioType)Enum.Parse(typeof(AudioType), m_sound);
         }
         catch
         {
-            Debug.LogError("Audio String cannot convert to AudioType: " + name);
+            Debug.LogError("Audio String cannot convert to AudioType: " + m_sound);
 
         }
        
