@@ -41,7 +41,7 @@ public class AudioPlayer : MonoBehaviour
     Shape m_playInArea = Shape.None;
 
     // transform where sound is played from
-    private Transform x_locObj;
+    private Transform m_locObj;
     /// <summary>
     /// With an area shape, sounds play from a child object moved to a random local point each time;
     /// otherwise from this transform.
@@ -53,15 +53,15 @@ public class AudioPlayer : MonoBehaviour
             if (m_playInArea == Shape.None)
                 return transform;
 
-            if (x_locObj == null)
+            if (m_locObj == null)
             {
-                x_locObj = new GameObject("Location Object").transform;
-                x_locObj.SetParent(transform);
-                x_locObj.localPosition = Vector3.zero;
-                x_locObj.localScale = Vector3.one;
+                m_locObj = new GameObject("Location Object").transform;
+                m_locObj.SetParent(transform);
+                m_locObj.localPosition = Vector3.zero;
+                m_locObj.localScale = Vector3.one;
             }
 
-            return x_locObj;
+            return m_locObj;
         }
     }
 
